@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Level : MonoBehaviour
+{
+    public GameObject[] stagePrefabs;
+    public GameObject bossPrefab;
+}

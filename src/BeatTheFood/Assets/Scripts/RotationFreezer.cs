@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class RotationFreezer : MonoBehaviour
+{
+    private Quaternion iniRot;
+    void Start()
+    {
+        iniRot = transform.rotation;
+    }
+
+    void LateUpdate()
+    {
+        transform.rotation = Quaternion.Euler(Vector3.zero);
+
+    }
+}
