@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FortuneWheel : MonoBehaviour
+{
+    public void BackToPlaying()
+    {
+        gameObject.SetActive(false);
+    }
+}
