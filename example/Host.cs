@@ -58,7 +58,8 @@ namespace BeatTheFood.Example
                     Tap(words[1]);
                     break;
                 case "set":
-                    SetControl(words[1], string.Join(" ", words.Skip(2)));
+                    string rest = line.TrimStart().Substring(3).TrimStart();
+                    SetControl(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : string.Empty);
                     break;
                 case "touch":
                     float[] p = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
@@ -231,7 +232,7 @@ namespace BeatTheFood.Example
                 {
                     continue;
                 }
-                output.WriteLine("[" + screen.name + "]");
+                output.WriteLine("[" + screen.name + "]" + (screen.GetComponent<Text>() != null ? " " + screen.GetComponent<Text>().text : ""));
                 foreach (GameObject go in Engine.AllSceneObjects().Where(g => g.activeInHierarchy && g != screen.gameObject && IsInside(g, screen.gameObject)))
                 {
                     string line = Describe(go);
@@ -267,7 +268,9 @@ namespace BeatTheFood.Example
             {
                 Image image = go.GetComponent<Image>();
                 bool pressable = button.interactable && (image == null || image.raycastTarget);
-                return "(" + go.name + (pressable ? "" : ": off") + ")" + (go.GetComponent<Slider>() != null ? " value " + go.GetComponent<Slider>().value : "");
+                WeaponShopElement element = go.GetComponent<WeaponShopElement>();
+                string weapon = element == null ? "" : " weapon " + element.weaponID + ", price " + element.price + (element.weaponData.isUnlocked ? ", unlocked" : "") + (go.transform.localScale.x > 1 ? ", selected" : "");
+                return "(" + go.name + (pressable ? "" : ": off") + ")" + weapon + (go.GetComponent<Slider>() != null ? " value " + go.GetComponent<Slider>().value : "");
             }
             if (go.GetComponent<Text>() != null)
             {
@@ -284,9 +287,15 @@ namespace BeatTheFood.Example
             if (go.GetComponent<Image>() != null)
             {
                 Image image = go.GetComponent<Image>();
-                return go.name + ": fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + (image.color.a == 0 ? " (hidden)" : "");
+                return go.name + ": fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + (image.color.a == 0 ? " (hidden)" : image.color.r < 1 ? " (dim)" : "");
             }
-            return go.GetComponentsInChildren<Component>().Length == 1 ? go.name : null;
+            Spine.Unity.SkeletonMecanim skeleton = go.GetComponent<Spine.Unity.SkeletonMecanim>();
+            if (skeleton != null)
+            {
+                Transform spot = go.transform.parent.Cast<Transform>().Where(t => t != go.transform).OrderBy(t => Vector3.Distance(t.position, go.transform.position)).First();
+                return go.name + " at " + spot.name + ", skin " + skeleton.skeleton.SkinName;
+            }
+            return null;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace BeatTheFood.Example
                 {
                     Console.WriteLine("> " + line);
                 }
-                if (!host.Execute(line.Trim()))
+                if (!host.Execute(line.TrimEnd('\r')))
                 {
                     return 0;
                 }

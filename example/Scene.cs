@@ -241,8 +241,10 @@ namespace BeatTheFood.Example
 
             PauseScreen pause = MakeScreen<PauseScreen>("PauseScreen");
             pause.mapButton = Button(pause.transform, "PauseMapButton", pause.OpenMap);
-            pause.soundOffSign = Obj("SoundOffSign", Button(pause.transform, "PauseSoundButton", pause.SoundTrigger).transform, false);
-            pause.vibrationOffSign = Obj("VibrationOffSign", Button(pause.transform, "PauseVibrationButton", pause.VibrateTrigger).transform, false);
+            pause.soundOffSign = Image(Button(pause.transform, "PauseSoundButton", pause.SoundTrigger).transform, "SoundOffSign").gameObject;
+            pause.soundOffSign.SetActive(false);
+            pause.vibrationOffSign = Image(Button(pause.transform, "PauseVibrationButton", pause.VibrateTrigger).transform, "VibrationOffSign").gameObject;
+            pause.vibrationOffSign.SetActive(false);
             Button(pause.transform, "ResumeButton", pause.BackToPlaying);
             screens.pauseScreen = pause;
 
