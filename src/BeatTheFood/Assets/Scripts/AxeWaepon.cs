@@ -69,6 +69,7 @@ public class AxeWaepon : MonoBehaviour
         Boss boss = collision.gameObject.GetComponent<Boss>();
         if (boss != null)
         {
+            hitBoss = true;
             boss.CatchWeapon(this.gameObject);
             OnHitInTheBoss();
             boss.OnTakeDamage();

@@ -34,17 +34,17 @@ public class FoodPiece : MonoBehaviour
         if(collision.gameObject.tag == "Weapon" && !recreateAsBomb)
         {
             collision.gameObject.GetComponent<Weapon>().pieceCount++;
-            OnHit(collision.gameObject);
+            OnHit(collision.gameObject.GetComponent<Weapon>().pieceCount);
         }
         if (collision.gameObject.tag == "Axe")
         {
             collision.gameObject.GetComponent<AxeWaepon>().pieceCount++;
             collision.gameObject.GetComponent<AxeWaepon>().CheckDestroyedPiece();
             collision.gameObject.GetComponent<SpriteRenderer>().color = Color.red;
-            OnHit(collision.gameObject);
+            OnHit(collision.gameObject.GetComponent<AxeWaepon>().pieceCount);
         }
     }
-    private void OnHit(GameObject weapon)
+    private void OnHit(int pieceCount)
     {
         SettingsManager.Instance.PlayPeekVibration();
         if (SettingsManager.Instance.isSoundTurnedOn)
@@ -52,7 +52,7 @@ public class FoodPiece : MonoBehaviour
             GamePlayManager.Instance.foodHittingSound.Play();
         }
         transform.parent.transform.parent.gameObject.GetComponent<Food>().OnHitPiece();
-        FloatingTextController.Instance.CreateFloatingText("+" + weapon.GetComponent<Weapon>().pieceCount, transform);
+        FloatingTextController.Instance.CreateFloatingText("+" + pieceCount, transform);
         DeletePiece();
     }
     public void DeletePiece()

@@ -62,12 +62,13 @@ public class WeaponShopElement : MonoBehaviour
     {
         if (GamePlayManager.Instance.player.gold >= weaponData.priceInShop)
         {
+            GamePlayManager.Instance.player.gold -= weaponData.priceInShop;
             ScreenManager.Instance.weaponsScreen.earnedWeapons.earnedWeaponsID.Add(weaponID);
             lockImage.gameObject.SetActive(false);
             ScreenManager.Instance.weaponsScreen.SaveEarnedWeaponsData();
             weaponData.isUnlocked = true;
             Shooter.Instance.SelectWeaponData(weaponData);
-            ScreenManager.Instance.weaponsScreen.SetActiveWeaponData();
+            ScreenManager.Instance.weaponsScreen.UpdateUI();
         }
         else
         {
