@@ -18,6 +18,7 @@ namespace BeatTheFood.Example
     {
         private readonly TextWriter output;
         private GameObject inFlight;
+        private Collider2D[] contact;
 
         // dataFolder holds the PlayerPrefs and the game server's state; null keeps them in memory.
         public Host(string dataFolder, TextWriter output)
@@ -197,6 +198,11 @@ namespace BeatTheFood.Example
                 output.WriteLine("Nothing in flight meets " + name);
                 return;
             }
+            if (contact != null)
+            {
+                Engine.EndContact(contact[0], contact[1]);
+            }
+            contact = new[] { weapon, target };
             inFlight.transform.position = target.transform.position;
             Engine.Contact(weapon, target);
             Engine.Step();
