@@ -100,6 +100,14 @@ namespace BeatTheFood.Tests
             Assert.True(PlayerPrefs.HasKey("FirstLaunch"));
             Assert.True(Game.IsShown("BossDefeatedScreen"));
             Assert.False(Game.IsShown("GameScreen"));
+
+            game.Run("tap NextButton", "wait 3", "tap Level1Button", "wait 3");
+            game.ThrowThrough(4);
+            game.ThrowThrough(5);
+            game.Run("wait 1");
+            game.BeatBoss();
+            Assert.Equal(new[] { 1, 2, 3 }, GameManager.Instance.map.unlockedLevels);
+            Assert.Equal(2, GameManager.Instance.killedBosses);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace BeatTheFood.Tests
             game.Run("tap PlayButton", "wait 1");
             game.ThrowThrough(2);
             game.LoseAllLives();
-            game.Run("wait 5.1");
+            Assert.Contains("Upload score success!", game.Run("wait 5.1"));
             Assert.True(Game.IsShown("GameOverScreen"));
             Assert.Equal("3", Game.Text("GameOverScore"));
             Assert.Equal("3", Game.Text("Highscore"));
@@ -112,6 +112,7 @@ namespace BeatTheFood.Tests
             game.ReachBoss();
             game.BeatBoss();
             Assert.False(Game.Find("MaxHealthGoldButton").GetComponent<Button>().interactable);
+            Assert.InRange(Game.Find("BossesToFortuneWheel").GetComponent<Image>().fillAmount, 0.3f, 0.34f);
             Assert.Equal(Color.red, Game.Find("BossScreenLife2").GetComponent<Image>().color);
 
             game.Player.gold = 45;
@@ -130,6 +131,24 @@ namespace BeatTheFood.Tests
             game.Run("tap NextButton", "wait 0.1");
             Assert.True(Game.IsShown("FortuneWheel"));
             Assert.Equal(0, GameManager.Instance.killedBosses);
+        }
+
+        [Fact]
+        public void WithoutInternetNoVideoPlaysAndTheFortuneWheelOpensAtOnce()
+        {
+            Game game = PlayUntilContinue(0);
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Assert.DoesNotContain("Ad ", game.Run("tap ContinueVideoButton", "wait 0.1"));
+            Assert.Equal(0, game.Player.lifeCount);
+            Assert.True(Game.IsShown("ContinueScreen"));
+
+            game = new Game();
+            game.ReachBoss();
+            game.BeatBoss();
+            GameManager.Instance.killedBosses = 3;
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Assert.DoesNotContain("Ad ", game.Run("tap NextButton"));
+            Assert.True(Game.IsShown("FortuneWheel"));
         }
 
         [Fact]

@@ -45,6 +45,15 @@ namespace BeatTheFood.Tests
         }
 
         [Fact]
+        public void RequestsBeforeSignInFailWithTheServersError()
+        {
+            Game game = new Game(signIn: false);
+            string log = game.Run("set DebugData 5", "tap SendScoreButton", "tap SendBossButton");
+            Assert.Contains("ERROR: {\"authentication\":\"NOTAUTHORIZED\"}", log);
+            Assert.DoesNotContain("success", log);
+        }
+
+        [Fact]
         public void DebugSenderSendsTheTypedLevelToTheServer()
         {
             Game game = new Game();
