@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static float FrameLength = 1f / 60f;
 
-        public static IEnumerable<GameObject> Assets { get { return assets; } }
-
         public static void Reset()
         {
             roots.Clear();
@@ -278,11 +276,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = info.Invoke(mb, args);
-                if (result is IEnumerator routine && method == "Start")
-                {
-                    mb.StartCoroutine(routine);
-                }
+                info.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
@@ -393,7 +387,6 @@ namespace UnityEngine
                 }
                 Component clone = (Component)memberwiseClone.Invoke(c, null);
                 clone.gameObject = copy;
-                clone.destroyQueued = false;
                 if (clone is MonoBehaviour mb)
                 {
                     mb.awoken = false;

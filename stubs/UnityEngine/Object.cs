@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        internal bool destroyQueued;
         private string objectName;
 
         public virtual string name
@@ -90,8 +89,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -158,16 +155,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.Hierarchy(this))
-            {
-                found.AddRange(go.components.OfType<T>());
-            }
-            return found.ToArray();
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         protected List<Delegate> listeners = new List<Delegate>();
 
-        public int GetListenerCount() { return listeners.Count; }
-
         // An Instantiate copy calls the copies of the objects that the original's listeners belong to.
         internal UnityEventBase CopyFor(Dictionary<object, object> map)
         {

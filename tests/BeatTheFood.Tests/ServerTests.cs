@@ -41,7 +41,8 @@ namespace BeatTheFood.Tests
 
         private static string[] Board()
         {
-            return BeatTheFood.Example.Host.Named("LeaderboardItem").Select(item => string.Join(" ", item.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text))).ToArray();
+            return BeatTheFood.Example.Host.Named("LeaderboardItem").Select(item => item.GetComponent<LeaderBoardItem>())
+                .Select(item => item.rankText.text + " " + item.playerNameText.text + " " + item.pointsText.text).ToArray();
         }
 
         [Fact]
