@@ -67,10 +67,13 @@ namespace BeatTheFood.Example
             cat.chawingSource = Sound("ChewingSound", catObject.transform);
             GameObject catsShadow = Obj("CatsShadow", null, false);
 
-            GameObject wall = Obj("Wall", null);
-            wall.tag = "Wall";
-            wall.transform.position = new Vector3(0, 9, 0);
-            wall.AddComponent<BoxCollider2D>();
+            foreach (Vector3 place in new[] { new Vector3(0, 9, 0), new Vector3(-5, 0, 0), new Vector3(5, 0, 0) })
+            {
+                GameObject wall = Obj("Wall", null);
+                wall.tag = "Wall";
+                wall.transform.position = place;
+                wall.AddComponent<BoxCollider2D>();
+            }
 
             GameObject background = Obj("FullScreenSprite", null);
             background.AddComponent<SpriteRenderer>().sprite = Resources.GetSprite("Background");
