@@ -100,7 +100,7 @@ namespace GameSparks.Core
         {
             Dictionary<string, object> errors = new Dictionary<string, object>();
             Dictionary<string, object> result = null;
-            if (signedIn == null && !(typeof(T) == typeof(AuthenticationResponse)))
+            if (signedIn == null && typeof(T) != typeof(AuthenticationResponse))
             {
                 errors["authentication"] = "NOTAUTHORIZED";
             }

@@ -49,31 +49,20 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> AllSceneObjects()
         {
-            return roots.ToArray().SelectMany(Hierarchy);
+            return roots.ToArray().SelectMany(go => Hierarchy(go));
         }
 
-        internal static IEnumerable<GameObject> Hierarchy(GameObject root)
+        // The object and its descendants; with activeOnly, an inactive object's subtree is left out.
+        internal static IEnumerable<GameObject> Hierarchy(GameObject root, bool activeOnly = false)
         {
-            yield return root;
-            foreach (Transform child in root.transform.children.ToArray())
-            {
-                foreach (GameObject go in Hierarchy(child.gameObject))
-                {
-                    yield return go;
-                }
-            }
-        }
-
-        private static IEnumerable<GameObject> ActiveHierarchy(GameObject root)
-        {
-            if (!root.activeSelf)
+            if (activeOnly && !root.activeSelf)
             {
                 yield break;
             }
             yield return root;
             foreach (Transform child in root.transform.children.ToArray())
             {
-                foreach (GameObject go in ActiveHierarchy(child.gameObject))
+                foreach (GameObject go in Hierarchy(child.gameObject, activeOnly))
                 {
                     yield return go;
                 }
@@ -133,7 +122,7 @@ namespace UnityEngine
 
         private static IEnumerable<MonoBehaviour> LiveBehaviours()
         {
-            return roots.ToArray().SelectMany(ActiveHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>().ToArray());
+            return roots.ToArray().SelectMany(go => Hierarchy(go, true)).SelectMany(go => go.components.OfType<MonoBehaviour>().ToArray());
         }
 
         internal static void Awake(Component c)
@@ -156,7 +145,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (GameObject child in ActiveHierarchy(go).ToArray())
+            foreach (GameObject child in Hierarchy(go, true).ToArray())
             {
                 foreach (MonoBehaviour mb in child.components.OfType<MonoBehaviour>().ToArray())
                 {
@@ -391,7 +380,7 @@ namespace UnityEngine
                 {
                     mb.awoken = false;
                     mb.started = false;
-                    typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mb, new List<Coroutine>());
+                    mb.coroutines = new List<Coroutine>();
                 }
                 copy.components.Add(clone);
                 map[c] = clone;
@@ -410,10 +399,6 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly && f.DeclaringType.Assembly == typeof(Engine).Assembly)
-                    {
-                        continue;
-                    }
                     f.SetValue(c, Copy(f.GetValue(c), map));
                 }
             }

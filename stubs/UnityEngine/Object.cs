@@ -230,7 +230,7 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
-        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
