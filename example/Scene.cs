@@ -125,7 +125,9 @@ namespace BeatTheFood.Example
             floating.popupText = Engine.FindAsset("FloatingText").GetComponent<FloatingText>();
             floating.canvas = canvas.gameObject;
 
-            Obj("Tweener", null).AddComponent<Tweener>().defaultSpeed = 100;
+            Tweener spinner = Obj("Tweener", null).AddComponent<Tweener>();
+            spinner.defaultSpeed = 100;
+            spinner.accelerationTime = 1;
 
             BuildScreens(playerScript, cat.gameObject);
             gpm.shootPanel = Find("ShootPanel");

@@ -38,7 +38,9 @@ namespace BeatTheFood.Tests
 
             game = Playing();
             game.ThrowThrough(4);
-            game.Run("touch 540 1500", "hit Bomb");
+            int score = game.Player.score;
+            Assert.DoesNotContain("EXCEPTION", game.Run("touch 540 1500", "hit Bomb"));
+            Assert.Equal(score, game.Player.score);
             Assert.Equal(0, game.Player.lifeCount);
             Assert.True(Game.IsShown("ContinueScreen"));
         }

@@ -72,10 +72,10 @@ namespace BeatTheFood.Tests
             game.Run("tap WeaponElement#2");
             Assert.Equal("50", Game.Text("UnlockPrice"));
             Assert.Contains("Not Enough of Gold!", game.Run("tap UnlockButton"));
-            game.Player.gold = 60;
-            game.Run("tap UnlockButton");
-            Assert.Equal(10, game.Player.gold);
-            Assert.Equal("10", Game.Text("WeaponsGold"));
+            game.Player.gold = 110;
+            game.Run("tap UnlockButton", "tap UnlockButton");
+            Assert.Equal(60, game.Player.gold);
+            Assert.Equal("60", Game.Text("WeaponsGold"));
             Assert.Equal(2, Shooter.Instance.activeWeaponID);
             Assert.False(Game.Find("WeaponElement#2").transform.GetChild(0).gameObject.activeSelf);
 

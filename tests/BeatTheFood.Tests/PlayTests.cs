@@ -135,8 +135,11 @@ namespace BeatTheFood.Tests
             game.Run("wait 0.5");
             Assert.True(Game.Find("Tweener").GetComponent<Tweener>().rotationSpeed > 0);
             Assert.NotEqual(0f, Game.Find("Rotator").transform.eulerAngles.z);
+            float angle = Game.Find("Tweener").transform.eulerAngles.z;
+            Assert.False(float.IsNaN(angle));
             game.Run("wait 0.6");
             Assert.True(BeatTheFood.Example.Scene.Find("ShootPanel").activeSelf);
+            Assert.NotEqual(angle, Game.Find("Tweener").transform.eulerAngles.z);
 
             game.Run("tap PlayButton", "wait 1");
             Assert.NotEqual(0f, Game.Find("Wheel").transform.eulerAngles.z);

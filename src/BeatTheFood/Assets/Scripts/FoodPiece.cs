@@ -36,7 +36,7 @@ public class FoodPiece : MonoBehaviour
             collision.gameObject.GetComponent<Weapon>().pieceCount++;
             OnHit(collision.gameObject.GetComponent<Weapon>().pieceCount);
         }
-        if (collision.gameObject.tag == "Axe")
+        if (collision.gameObject.tag == "Axe" && !recreateAsBomb)
         {
             collision.gameObject.GetComponent<AxeWaepon>().pieceCount++;
             collision.gameObject.GetComponent<AxeWaepon>().CheckDestroyedPiece();

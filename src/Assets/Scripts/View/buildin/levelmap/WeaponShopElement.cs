@@ -67,6 +67,7 @@ public class WeaponShopElement : MonoBehaviour
             lockImage.gameObject.SetActive(false);
             ScreenManager.Instance.weaponsScreen.SaveEarnedWeaponsData();
             weaponData.isUnlocked = true;
+            ScreenManager.Instance.weaponsScreen.SetActiveShopElement(this);
             Shooter.Instance.SelectWeaponData(weaponData);
             ScreenManager.Instance.weaponsScreen.UpdateUI();
         }
