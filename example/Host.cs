@@ -267,7 +267,9 @@ namespace BeatTheFood.Example
             output.WriteLine("Cat: " + GamePlayManager.Instance.catAnimator.state + ", skin " + Scene.Find("Cat").GetComponent<Spine.Unity.SkeletonMecanim>().skeleton.SkinName);
             foreach (string name in new[] { "Wheel", "RotationFreezer", "Rotator", "Tweener" })
             {
-                output.WriteLine(name + ": angle " + Scene.Find(name).transform.eulerAngles.z.ToString("0.0", CultureInfo.InvariantCulture) + (name == "Tweener" ? ", speed " + Scene.Find(name).GetComponent<Tweener>().rotationSpeed.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+                Transform turning = Scene.Find(name).transform;
+                Tweener spinner = turning.GetComponent<Tweener>();
+                output.WriteLine(name + ": angle " + turning.eulerAngles.z.ToString("0.0", CultureInfo.InvariantCulture) + (spinner != null ? ", speed " + spinner.rotationSpeed.ToString("0.0", CultureInfo.InvariantCulture) : ""));
             }
             Vector3 scale = Scene.Find("FullScreenSprite").transform.localScale;
             output.WriteLine("FullScreenSprite: scale " + scale.x.ToString(CultureInfo.InvariantCulture) + " x " + scale.y.ToString(CultureInfo.InvariantCulture));
