@@ -148,6 +148,7 @@ namespace BeatTheFood.Example
 
             PreloadingScreen preloading = MakeScreen<PreloadingScreen>("PreloadingScreen", true);
             preloading.loader = Image(preloading.transform, "Loader");
+            preloading.loaderRotationSpeed = 120;
             preloading.noInternetPopup = Obj("NoInternetPopup", preloading.transform, false);
             preloading.continueButton = Button(preloading.transform, "ContinueWithoutInternetButton", preloading.ContinueWithoutInternet).gameObject;
             preloading.continueButton.SetActive(false);

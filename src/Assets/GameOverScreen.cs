@@ -197,6 +197,10 @@ public class GameOverScreen : BaseScreen
 
             Advertisement.Show("rewardedVideo", options);
         }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
     }
 
     private void HandleShowResult(ShowResult result)
@@ -215,12 +219,15 @@ public class GameOverScreen : BaseScreen
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
 
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
 
                 if (onAdsShowingFailed != null)
                 {

@@ -62,6 +62,7 @@ public class GameScreen : BaseScreen
             elapsedTime += Time.deltaTime;
             yield return null;
         }
+        progressBar.fillAmount = currentValue;
     }
 
     public override void Show()

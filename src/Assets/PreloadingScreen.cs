@@ -71,7 +71,7 @@ public class PreloadingScreen : BaseScreen
 
     void Update()
     {
-        loader.transform.Rotate(0, 0, 2);
+        loader.transform.Rotate(0, 0, loaderRotationSpeed * Time.deltaTime);
     }
 
     private void CheckInternetConnection()

@@ -50,6 +50,13 @@ namespace BeatTheFood.Tests
             Assert.False(Game.IsShown("ContinueScreen"));
 
             game = PlayUntilContinue(0);
+            Advertisement.NextResult = ShowResult.Skipped;
+            game.Run("tap ContinueVideoButton", "wait 4.5");
+            Assert.True(Game.IsShown("ContinueScreen"));
+            game.Run("wait 1");
+            Assert.True(Game.IsShown("GameOverScreen"));
+
+            game = PlayUntilContinue(0);
             game.Run("wait 4");
             Assert.True(Game.IsShown("ContinueScreen"));
             game.Run("wait 1.1");
@@ -103,6 +110,61 @@ namespace BeatTheFood.Tests
                 game.Run("wait 0.1", "tap PlayAgainButton", "wait 1");
             }
             Assert.Equal(0, ScreenManager.Instance.gameOverScreen.currentCountOfLosing);
+        }
+
+        [Fact]
+        public void ASkippedOrMissingVideoNeitherBlocksGameOverNorPaysOutLater()
+        {
+            Game game = new Game();
+            game.Run("tap PlayButton", "wait 1");
+            ScreenManager.Instance.gameOverScreen.currentCountOfLosing = 2;
+            Advertisement.NextResult = ShowResult.Skipped;
+            game.LoseAllLives();
+            game.Run("wait 5.1", "tap RewardButton", "wait 0.1");
+            Assert.False(Game.IsShown("BlockScreen"));
+            Assert.Equal(0, game.Player.gold);
+            Advertisement.NextResult = ShowResult.Finished;
+            game.Run("tap RewardButton", "wait 0.1");
+            Assert.Equal(10, game.Player.gold);
+
+            game.Run("tap PlayAgainButton", "wait 1");
+            Advertisement.Reset();
+            game.LoseAllLives();
+            game.Run("wait 5.1", "tap RewardButton", "wait 0.1");
+            Assert.False(Game.IsShown("BlockScreen"));
+            Advertisement.Initialize("", false);
+            game.Run("tap RewardButton", "wait 0.1");
+            Assert.Equal(20, game.Player.gold);
+        }
+
+        [Fact]
+        public void TheFortuneWheelOpensAfterItsVideoWhateverItsEndAndGivesNoHealth()
+        {
+            Game game = new Game();
+            game.ReachBoss();
+            game.BeatBoss();
+            foreach (ShowResult result in new[] { ShowResult.Skipped, ShowResult.Finished })
+            {
+                GameManager.Instance.killedBosses = 3;
+                ScreenManager.Instance.bossDefeatedScreen.Show();
+                Advertisement.NextResult = result;
+                game.Run("tap NextButton", "wait 0.1");
+                Assert.True(Game.IsShown("FortuneWheel"));
+                Assert.False(Game.IsShown("BlockScreen"));
+                Assert.Equal(2, game.Player.lifeCount);
+                game.Run("tap FortuneWheelCloseButton");
+            }
+
+            ScreenManager.Instance.bossDefeatedScreen.Show();
+            Advertisement.NextResult = ShowResult.Failed;
+            game.Run("tap MaxHealthPlusOneVideoButton", "wait 0.1");
+            Assert.False(Game.IsShown("FortuneWheel"));
+
+            GameManager.Instance.killedBosses = 3;
+            Advertisement.Reset();
+            game.Run("tap NextButton", "wait 0.1");
+            Assert.True(Game.IsShown("FortuneWheel"));
+            Assert.False(Game.IsShown("BlockScreen"));
         }
 
         [Fact]

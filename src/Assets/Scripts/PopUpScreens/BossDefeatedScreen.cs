@@ -52,8 +52,8 @@ public class BossDefeatedScreen : BaseScreen
         progressBar.fillAmount = ScreenManager.Instance.gameScreen.progressBar.fillAmount;
         levelText.text = ScreenManager.Instance.gameScreen.levelText.text;
         scoreText.text = ScreenManager.Instance.gameScreen.score.text;
-        maxHealthButton.interactable = GameManager.Instance.player.lifeCount >= GameManager.Instance.maxHealthCount || GameManager.Instance.player.gold < 30  ? false : true;
-        maxHeathAndOneMoreButtonsByGold.interactable = GameManager.Instance.player.lifeCount >= GameManager.Instance.maxHealthCount + 1 || GameManager.Instance.player.gold < 40  ? false : true;
+        maxHealthButton.interactable = GameManager.Instance.player.lifeCount >= GameManager.Instance.maxHealthCount || GameManager.Instance.player.gold < priceForMaxHealth  ? false : true;
+        maxHeathAndOneMoreButtonsByGold.interactable = GameManager.Instance.player.lifeCount >= GameManager.Instance.maxHealthCount + 1 || GameManager.Instance.player.gold < priceForMaxHealthAndOneMore  ? false : true;
         maxHeathAndOneMoreButtonsByVideo.interactable = GameManager.Instance.player.lifeCount >= GameManager.Instance.maxHealthCount + 1 ? false : true;
 
         goldText.text = GameManager.Instance.player.gold.ToString();
@@ -92,9 +92,9 @@ public class BossDefeatedScreen : BaseScreen
             {
                 ScreenManager.Instance.gameScreen.showPauseScreen = false;
                 ScreenManager.Instance.blockScreen.SetActive(true);
-                ShowRewardedAd();
                 onAdsShowingFinished += GameManager.Instance.ShowFortuneWheel;
                 onAdsShowingFailed += GameManager.Instance.ShowFortuneWheel;
+                ShowRewardedAd();
             }
             else
             {
@@ -154,6 +154,7 @@ public class BossDefeatedScreen : BaseScreen
     }
     public void MaxHealthByVideo()
     {
+        onAdsShowingComplete += IncreaseHealth;
         ShowRewardedAd();
     }
 
@@ -167,9 +168,12 @@ public class BossDefeatedScreen : BaseScreen
     {
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            onAdsShowingComplete += IncreaseHealth;
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
+        }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
         }
     }
     private void HandleShowResult(ShowResult result)
@@ -189,15 +193,26 @@ public class BossDefeatedScreen : BaseScreen
                     onAdsShowingFinished();
                     onAdsShowingFinished = null;
                 }
+                onAdsShowingFailed = null;
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
+                onAdsShowingFinished = null;
+                if (onAdsShowingFailed != null)
+                {
+                    onAdsShowingFailed();
+                    onAdsShowingFailed = null;
+                }
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
+                onAdsShowingFinished = null;
                 if (onAdsShowingFailed != null)
                 {
                     onAdsShowingFailed();

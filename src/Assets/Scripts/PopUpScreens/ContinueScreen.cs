@@ -106,7 +106,7 @@ public class ContinueScreen : BaseScreen
         levelSliderImage.fillAmount = GamePlayManager.Instance.progressPercent;
         levelSliderText.text = ScreenManager.Instance.gameScreen.levelText.text;
         goldText.text = GameManager.Instance.player.gold.ToString();
-        maxHealthButton.interactable = GameManager.Instance.player.gold < 30 ? false : true;
+        maxHealthButton.interactable = GameManager.Instance.player.gold < priceForContinue ? false : true;
     }
     public override void Hide()
     {
@@ -151,10 +151,14 @@ public class ContinueScreen : BaseScreen
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                onAdsShowingComplete = null;
+                countdown = StartCoroutine(Countdown());
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                onAdsShowingComplete = null;
+                countdown = StartCoroutine(Countdown());
                 if (onAdsShowingFailed != null)
                 {
                     onAdsShowingFailed();

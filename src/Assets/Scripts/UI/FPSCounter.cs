@@ -44,6 +44,7 @@ public class FPSCounter : MonoBehaviour
         double average = sum / times.Count;
 
         fps = 1 / average;
-        fpsText.text = string.Format("{0} fps", Math.Round(f, 0));
+        times.Clear();
+        fpsText.text = string.Format("{0} fps", Math.Round(fps, 0));
     }
 }

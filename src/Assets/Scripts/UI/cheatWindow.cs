@@ -17,7 +17,7 @@ public class CheatWindow : MonoBehaviour
    }
    public void AddCoins(int count) 
    {
-        GamePlayManager.Instance.player.gold += 40;
+        GamePlayManager.Instance.player.gold += count;
     }
    public void Show() 
    {

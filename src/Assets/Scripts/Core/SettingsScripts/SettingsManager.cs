@@ -113,6 +113,9 @@ public class SettingsManager : MonoBehaviour
 
     public void PlayBossDefeatedSound()
     {
-        bossDeath.Play();
+        if (isSoundTurnedOn)
+        {
+            bossDeath.Play();
+        }
     }
 }
