@@ -53,38 +53,45 @@ namespace BeatTheFood.Example
             {
                 return true;
             }
-            switch (words[0])
+            try
             {
-                case "tap":
-                    Tap(words[1]);
-                    break;
-                case "set":
-                    string rest = line.TrimStart().Substring(3).TrimStart();
-                    SetControl(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : string.Empty);
-                    break;
-                case "touch":
-                    float[] p = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
-                    Touch(new Vector2(p[0], p[1]), p.Length >= 4 ? new Vector2(p[2], p[3]) : new Vector2(p[0], p[1]));
-                    break;
-                case "hit":
-                    Hit(words[1]);
-                    break;
-                case "wait":
-                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
-                    break;
-                case "pause":
-                    Send("OnApplicationPause", true);
-                    Engine.Step();
-                    break;
-                case "show":
-                    Show();
-                    break;
-                case "quit":
-                    Send("OnApplicationQuit", null);
-                    return false;
-                default:
-                    output.WriteLine("Unknown command: " + words[0] + " (tap, set, touch, hit, wait, pause, show, quit)");
-                    break;
+                switch (words[0])
+                {
+                    case "tap":
+                        Tap(words[1]);
+                        break;
+                    case "set":
+                        string rest = line.TrimStart().Substring(3).TrimStart();
+                        SetControl(words[1], rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : string.Empty);
+                        break;
+                    case "touch":
+                        float[] p = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+                        Touch(new Vector2(p[0], p[1]), p.Length >= 4 ? new Vector2(p[2], p[3]) : new Vector2(p[0], p[1]));
+                        break;
+                    case "hit":
+                        Hit(words[1]);
+                        break;
+                    case "wait":
+                        Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "pause":
+                        Send("OnApplicationPause", true);
+                        Engine.Step();
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "quit":
+                        Send("OnApplicationQuit", null);
+                        return false;
+                    default:
+                        output.WriteLine("Unknown command: " + words[0] + " (tap, set, touch, hit, wait, pause, show, quit)");
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                output.WriteLine("Bad command: " + line + " (tap <button>, set <control> <value>, touch <x> <y> [<x2> <y2>], hit <object>, wait <seconds>)");
             }
             return true;
         }

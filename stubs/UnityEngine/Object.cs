@@ -254,6 +254,18 @@ namespace UnityEngine
             }
         }
 
+        // Calls the method by name after that much game time, unless the object is destroyed first.
+        public void Invoke(string methodName, float time)
+        {
+            StartCoroutine(InvokeAfter(methodName, time));
+        }
+
+        private IEnumerator InvokeAfter(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            Engine.Call(this, methodName, null);
+        }
+
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine co in coroutines.ToArray())

@@ -85,9 +85,13 @@ namespace BeatTheFood.Tests
             Assert.Equal("Knife2(Clone)", Shooter.Instance.weapon.name);
             game.Run("quit");
 
-            new Game(folder).Run("tap WeaponsButton");
+            Game second = new Game(folder);
+            second.Run("tap WeaponsButton");
             Assert.Equal("{\"earnedWeaponsID\":[1,2]}", PlayerPrefs.GetString("earnedWeapons"));
             Assert.True(Game.Find("WeaponElement#2").GetComponent<WeaponShopElement>().weaponData.isUnlocked);
+            Assert.Equal(1.3f, Game.Find("WeaponElement#2").transform.localScale.x);
+            second.Run("tap WeaponsBackButton", "tap PlayButton", "wait 1");
+            Assert.Equal("Knife2(Clone)", Shooter.Instance.weapon.name);
             Directory.Delete(folder, true);
         }
     }

@@ -10,6 +10,7 @@ namespace BeatTheFood.Tests
         public void StartSignsInAfterTheLoaderAndShowsHome()
         {
             Game game = new Game(signIn: false);
+            Assert.Equal(4, game.Run("tap", "touch 5", "wait x", "set").Split("Bad command").Length - 1);
             Assert.True(Game.IsShown("PreloadingScreen"));
             Assert.False(Game.IsShown("HomeScreen"));
             Assert.Equal("eng", PlayerPrefs.GetString("language"));

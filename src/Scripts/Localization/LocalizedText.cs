@@ -21,6 +21,11 @@ public class LocalizedText : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        LocalizationManager.instance.onChangingLanguage -= SetTextValues;
+    }
+
     private void SetTextValues()
     {
         Text text = GetComponent<Text>();

@@ -74,7 +74,6 @@ public class Shooter : MonoBehaviour
     }
     void Start()
     {
-        PlayerPrefs.DeleteKey("activeWeapon");
         if (!PlayerPrefs.HasKey("activeWeapon"))
         {
             activeWeaponID = 1;

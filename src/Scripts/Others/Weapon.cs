@@ -123,7 +123,7 @@ public class Weapon : MonoBehaviour
         
         try
         {
-            foreach (Collider2D col in _listCollider)
+            foreach (Collider2D col in _listCollider.ToArray())
             {
                 if (col == null || col.gameObject == null)
                 {

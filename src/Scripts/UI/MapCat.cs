@@ -144,6 +144,7 @@ public class MapCat : MonoBehaviour
         {
             GameManager.Instance.map.StartLevel(_level);
             transform.position = wayPoints[_onCompleteLevelPosition].transform.position;
+            currentWayPointIndex = _onCompleteLevelPosition;
         }
     }
 

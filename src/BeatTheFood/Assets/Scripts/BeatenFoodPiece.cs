@@ -21,7 +21,7 @@ public class BeatenFoodPiece : MonoBehaviour
 
         }
         GetComponent<Rigidbody2D>().AddRelativeForce(forceDirection, ForceMode2D.Impulse);
-        Destroy(gameObject, 2);
+        Invoke("DeletePiece", 2);
     }
 
     private IEnumerator WaitForJump()
@@ -37,7 +37,7 @@ public class BeatenFoodPiece : MonoBehaviour
 
         if(target == null)
         {            
-            Destroy(gameObject);
+            DeletePiece();
             return;
         }
 

@@ -13,6 +13,7 @@ public class Boss : MonoBehaviour
     public float timeForSmoothUpdateSlider;
     public GameObject[] bossDeathPrefabs;
     public GameObject[] brokenDishes;
+    private Coroutine healthbarUpdate;
     private void Start()
     {
         maxHealth = health;
@@ -22,8 +23,11 @@ public class Boss : MonoBehaviour
     {
         health -= damage;
 
-        StopCoroutine(UpdateHealthbar());
-        StartCoroutine(UpdateHealthbar());
+        if (healthbarUpdate != null)
+        {
+            StopCoroutine(healthbarUpdate);
+        }
+        healthbarUpdate = StartCoroutine(UpdateHealthbar());
 
         GamePlayManager.Instance.player.score++;
         ScreenManager.Instance.gameScreen.UpdateUI();

@@ -13,7 +13,7 @@ public class Rotator : MonoBehaviour
 
     private void OnEnable()
     {
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         desiredRot = 0;
         rotationSpeed = Random.Range(70, 150);
     }
