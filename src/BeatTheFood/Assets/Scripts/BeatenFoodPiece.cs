@@ -37,7 +37,8 @@ public class BeatenFoodPiece : MonoBehaviour
 
         if(target == null)
         {            
-            DeletePiece();
+            GamePlayManager.Instance.beatenPieces.Remove(gameObject);
+            Destroy(gameObject);
             return;
         }
 
