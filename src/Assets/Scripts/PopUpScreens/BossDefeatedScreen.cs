@@ -198,16 +198,8 @@ public class BossDefeatedScreen : BaseScreen
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
-                ScreenManager.Instance.blockScreen.SetActive(false);
                 onAdsShowingComplete = null;
-                onAdsShowingFinished = null;
-                if (onAdsShowingFailed != null)
-                {
-                    onAdsShowingFailed();
-                    onAdsShowingFailed = null;
-                }
-                ScreenManager.Instance.gameScreen.showPauseScreen = true;
-                break;
+                goto case ShowResult.Finished;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 ScreenManager.Instance.blockScreen.SetActive(false);
