@@ -54,12 +54,12 @@ public class LeaderboardScreen : BaseScreen
     {
         foreach (LeaderBoardItem item in items)
         {
-            GameObject itemPrefab = Instantiate(leaderboardItemPrefab, leaderboard.transform);
-            LeaderBoardItem leaderboard2 = itemPrefab.GetComponent<LeaderBoardItem>();
-            if (leaderboard2 != null)
+            GameObject itemObject = Instantiate(leaderboardItemPrefab, leaderboard.transform);
+            LeaderBoardItem leaderboardItem = itemObject.GetComponent<LeaderBoardItem>();
+            if (leaderboardItem != null)
             {
-                leaderboard2.ReplaceFieldsValue(item);
-                leaderboard2.SetItemUI();
+                leaderboardItem.ReplaceFieldsValue(item);
+                leaderboardItem.SetItemUI();
             }
         }
     }

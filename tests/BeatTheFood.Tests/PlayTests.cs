@@ -118,9 +118,9 @@ namespace BeatTheFood.Tests
             ConvexPolygon2D deep = new ConvexPolygon2D(new[] { new Vector2(1, -1), new Vector2(2, -1), new Vector2(2, 1), new Vector2(1, 1) });
             ConvexPolygon2D tip = new ConvexPolygon2D(new[] { new Vector2(1, -1.9f), new Vector2(2, -1.9f), new Vector2(2, 0.1f), new Vector2(1, 0.1f) });
 
-            Assert.Equal(1f, geometry.GetIntersectionOfPolygons(deep, boss).SignedPolygonArea(), 3);
-            Assert.Equal(0.1f, geometry.GetIntersectionOfPolygons(tip, boss).SignedPolygonArea(), 3);
-            Assert.True(geometry.GetIntersectionOfPolygons(tip, boss).SignedPolygonArea() * 100 / tip.SignedPolygonArea() < 7);
+            Assert.Equal(1f, geometry.GetIntersectionOfPolygons(deep, boss).PolygonArea(), 3);
+            Assert.Equal(0.1f, geometry.GetIntersectionOfPolygons(tip, boss).PolygonArea(), 3);
+            Assert.True(geometry.GetIntersectionOfPolygons(tip, boss).PolygonArea() * 100 / tip.PolygonArea() < 7);
             Vector2 crossing;
             Assert.False(geometry.GetIntersectionPoint(new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1), out crossing));
             Assert.False(geometry.GetIntersectionPoint(new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, -1), new Vector2(2, 1), out crossing));

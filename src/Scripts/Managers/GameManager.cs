@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour
     }
     #endregion
 
-    #region Boss Defiant Methods
+    #region Boss Defeated Methods
     public void OnBossDefeated()
     {
         UnlockNextLevels();

@@ -139,7 +139,7 @@ public class Weapon : MonoBehaviour
                     _intersecRegion = _geometryHelper.GetIntersectionOfPolygons(collisionRegion1, collisionRegion2);
 
 
-                    if (_intersecRegion.SignedPolygonArea() * 100 / collisionRegion1.SignedPolygonArea() > 7)
+                    if (_intersecRegion.PolygonArea() * 100 / collisionRegion1.PolygonArea() > 7)
                     {
                         transform.SetParent(boss.gameObject.transform);
 

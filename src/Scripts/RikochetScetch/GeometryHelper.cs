@@ -30,7 +30,7 @@ public class ConvexPolygon2D
         get { return _corners; }
     }
 
-    public float SignedPolygonArea()
+    public float PolygonArea()
     {
         if (_corners == null || _corners.Length == 0)
             return 0f;
@@ -50,11 +50,11 @@ public class ConvexPolygon2D
 
 public partial class GeometryHelper
 {
-    private const double EquityTolerance = 0.000000001;
+    private const double EqualityTolerance = 0.000000001;
 
     private static bool IsEqual(double d1, double d2)
     {
-        return Math.Abs(d1 - d2) <= EquityTolerance;
+        return Math.Abs(d1 - d2) <= EqualityTolerance;
     }
 
     public bool IsPointInsidePoly(Vector2 test, Vector2[] poly)

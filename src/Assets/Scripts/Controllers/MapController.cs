@@ -113,8 +113,8 @@ public class MapController : MonoBehaviour
     {
         UnlockedLevels data = new UnlockedLevels();
         data.unlockedLevels = unlockedLevels;
-        string jDedata = JsonUtility.ToJson(data);
-        PlayerPrefs.SetString("UnlockedLevels", jDedata);
+        string json = JsonUtility.ToJson(data);
+        PlayerPrefs.SetString("UnlockedLevels", json);
     }
     public void ShowMap()
     {

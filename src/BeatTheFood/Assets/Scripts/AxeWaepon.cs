@@ -8,7 +8,7 @@ public class AxeWaepon : MonoBehaviour
     public bool hitBoss;
     private Coroutine shooting;
     private PolygonCollider2D collid;
-    private Vector3 pos = new Vector3(2, -1, 0);
+    private Vector3 startPosition = new Vector3(2, -1, 0);
 
     private void Start()
     {
@@ -31,7 +31,7 @@ public class AxeWaepon : MonoBehaviour
     public IEnumerator Shooting(Vector3 targetPos, float time)
     {
         float elapsedTime = 0;
-        Vector2 startingPos = pos;
+        Vector2 startingPos = startPosition;
         while (elapsedTime < time)
         {
             transform.position = Vector2.Lerp(startingPos, targetPos, (elapsedTime / time));
