@@ -54,7 +54,7 @@ public class HomeScreen : BaseScreen
         string levelLocalizedWord = LocalizationManager.instance.GetLocalizedValue(levelText.GetComponent<LocalizedText>().key);
 
         levelText.text = levelLocalizedWord + GameManager.Instance.player.theHighestLevel.ToString();
-        progressImage.fillAmount = (float)GameManager.Instance.player.theHighestLevel / (float)GameManager.Instance.levels.Count;
+        progressImage.fillAmount = (float)GameManager.Instance.player.theHighestLevel / GameManager.Instance.levels.Count;
     }
 
     public void ShowRewardedAd()

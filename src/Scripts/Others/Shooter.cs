@@ -137,7 +137,7 @@ public class Shooter : MonoBehaviour
     {
         if (weapon != null)
         {
-            Destroy(weapon); ;
+            Destroy(weapon);
         }
 
     }

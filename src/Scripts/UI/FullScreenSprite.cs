@@ -16,7 +16,6 @@ public class FullScreenSprite : MonoBehaviour
  
         float width = sr.sprite.bounds.size.x;
         float height = sr.sprite.bounds.size.y;
-        float spriteRation = width / height;
  
         float worldScreenHeight = Screen.height;
         float worldScreenWidth = Screen.width;

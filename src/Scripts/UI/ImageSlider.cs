@@ -60,8 +60,7 @@ public class ImageSlider : MonoBehaviour
         for (int i = 0; i < countOfPages; i++)
         {
             GameObject newPage = Instantiate(pagePrefab, pagesParent);
-            float positionOnContent = viewport.rect.size.x * countOfPages * ((float)(countOfPages - weaponTypeBlocks.Count) / (float)countOfPages)
-                ;
+            float positionOnContent = viewport.rect.size.x * countOfPages * ((float)(countOfPages - weaponTypeBlocks.Count) / countOfPages);
 
             newPage.GetComponent<WeaponsTypeBlock>().positionOnContent = positionOnContent;
             weaponTypeBlocks.Add(newPage.GetComponent<WeaponsTypeBlock>());

@@ -27,7 +27,7 @@ public class ContinueScreen : BaseScreen
     private Coroutine countdown;
     void Start()
     {
-        spendGoldButtonText.text = string.Empty + priceForContinue;
+        spendGoldButtonText.text = priceForContinue.ToString();
         levelSliderText.GetComponent<LocalizedText>().onLoadedLocalization += UpdateUI;
         UpdateUI();
     }

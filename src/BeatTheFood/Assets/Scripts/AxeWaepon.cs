@@ -25,7 +25,6 @@ public class AxeWaepon : MonoBehaviour
     public void Shootin(Vector3 pos)
     {
         shooting = StartCoroutine(Shooting(pos, 0.3f));
-        Vector3 distance = pos - transform.position;
     }
 
     public IEnumerator Shooting(Vector3 targetPos, float time)

@@ -34,7 +34,7 @@ public class Food : MonoBehaviour
         }
         else
         {
-            GamePlayManager.Instance.stageProgress = (float)(maxPieceCount - pieceCount) / (float)maxPieceCount;
+            GamePlayManager.Instance.stageProgress = (float)(maxPieceCount - pieceCount) / maxPieceCount;
         }
     }
 }

@@ -51,7 +51,7 @@ public class FoodPiece : MonoBehaviour
         {
             GamePlayManager.Instance.foodHittingSound.Play();
         }
-        transform.parent.transform.parent.gameObject.GetComponent<Food>().OnHitPiece();
+        transform.parent.parent.gameObject.GetComponent<Food>().OnHitPiece();
         FloatingTextController.Instance.CreateFloatingText("+" + pieceCount, transform);
         DeletePiece();
     }

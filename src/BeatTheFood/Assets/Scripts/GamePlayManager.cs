@@ -78,7 +78,7 @@ public class GamePlayManager : MonoBehaviour
         activeStage = 0;
         level = GameManager.Instance.levels[activeLevel - 1];
         player.lifeCount = 2;
-        progressPercent = (float)activeStage / (float)(level.StageData.Length+1);
+        progressPercent = (float)activeStage / (level.StageData.Length+1);
         levelSpeedScale = level.StageData[activeStage].Speed;
         Instance.catAnimator.gameObject.GetComponent<MeshRenderer>().enabled = true;
         Instance.catsShadow.SetActive(true);
