@@ -35,7 +35,7 @@ public class GameScreen : BaseScreen
             }
             else
             {
-                lifes[i].color = new Color(0, 0,0, 0);
+                lifes[i].color = Color.clear;
             }
         }
 

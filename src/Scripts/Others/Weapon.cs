@@ -111,7 +111,7 @@ public class Weapon : MonoBehaviour
         GamePlayManager.Instance.OnMishit(1);
         ScreenManager.Instance.gameScreen.UpdateUI();
         yield return new WaitForSeconds(1f);
-        StartCoroutine(DecreaseInSize(new Vector3(0, 0, 0), 1f));
+        StartCoroutine(DecreaseInSize(Vector3.zero, 1f));
     }
     private void OnTriggerExit2D(Collider2D collision)
     {

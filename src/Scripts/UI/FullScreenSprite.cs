@@ -12,7 +12,7 @@ public class FullScreenSprite : MonoBehaviour
             return;
         }
  
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
  
         float width = sr.sprite.bounds.size.x;
         float height = sr.sprite.bounds.size.y;

@@ -66,7 +66,7 @@ public class BossDefeatedScreen : BaseScreen
             }
             else
             {
-                lifes[i].color = new Color(0, 0, 0, 0);
+                lifes[i].color = Color.clear;
             }
         }
     }

@@ -117,7 +117,7 @@ public class ContinueScreen : BaseScreen
         }
             base.Hide();
         cryingCatAnimator.Play("Idle2");
-        videoButtonAnimator.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        videoButtonAnimator.gameObject.transform.localScale = Vector3.one;
         videoButtonAnimator.Play("Idle");
         countdownImage.fillAmount = 0;
     }
@@ -128,7 +128,7 @@ public class ContinueScreen : BaseScreen
             StopCoroutine(countdown);
             coundownSound.Stop();
             onAdsShowingComplete += ContinueToPlay;
-            videoButtonAnimator.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            videoButtonAnimator.gameObject.transform.localScale = Vector3.one;
             videoButtonAnimator.Play("Idle");
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);

@@ -34,7 +34,7 @@ public class AxeWaepon : MonoBehaviour
         while (elapsedTime < time)
         {
             transform.position = Vector2.Lerp(startingPos, targetPos, (elapsedTime / time));
-            transform.localScale = Vector3.Lerp(new Vector3(3f, 3f, 3f), new Vector3(1f, 1f, 1f), (elapsedTime / time));
+            transform.localScale = Vector3.Lerp(new Vector3(3f, 3f, 3f), Vector3.one, (elapsedTime / time));
             elapsedTime += Time.deltaTime;
             yield return null;
         }

@@ -79,7 +79,7 @@ public class FoodPiece : MonoBehaviour
     public void SetAsPiece()
     {
         recreateAsBomb = false;
-        GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+        GetComponent<SpriteRenderer>().color = Color.white;
         Destroy(GetComponent<PolygonCollider2D>());
         gameObject.tag = "FoodPiece";
         gameObject.name = "Piece";

@@ -207,7 +207,7 @@ public class GamePlayManager : MonoBehaviour
         gameOver = true;
         shootPanel.SetActive(false);
         DeleteAllBeatenPieces();
-        go.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
+        go.GetComponent<SpriteRenderer>().color = Color.clear;
         
         ScreenManager.Instance.blockScreen.SetActive(true);
         onBombExplosionCo = StartCoroutine(OnBombExplosionCo(go));

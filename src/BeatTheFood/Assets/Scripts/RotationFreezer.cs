@@ -10,7 +10,7 @@ public class RotationFreezer : MonoBehaviour
 
     void LateUpdate()
     {
-        transform.rotation = Quaternion.Euler(Vector3.zero);
+        transform.rotation = Quaternion.identity;
 
     }
 }
