@@ -23,10 +23,10 @@ public class WeaponsScreen : BaseScreen
     public Text priceTextOnButton;
     public void LoadWeaponsData()
     {
-        WeaponDataStorage.WeaponsData data = Resources.Load<WeaponDataStorage.WeaponsData>(path: "WeaponsData");
+        WeaponDataStorage.WeaponsData data = Resources.Load<WeaponDataStorage.WeaponsData>("WeaponsData");
         if (data == null)
         {
-             Debug.LogError(message: "Weapons data doesn't exist in selected path!");
+             Debug.LogError("Weapons data doesn't exist in selected path!");
              return;
         }
          LoadEarnedWeaponsData();
@@ -59,9 +59,9 @@ public class WeaponsScreen : BaseScreen
 
     public void LoadEarnedWeaponsData() 
     {
-      if (PlayerPrefs.HasKey(key: "earnedWeapons"))
+      if (PlayerPrefs.HasKey("earnedWeapons"))
       {
-            EarnedWeapon loadIt = JsonUtility.FromJson<EarnedWeapon>(json: PlayerPrefs.GetString(key: "earnedWeapons"));
+            EarnedWeapon loadIt = JsonUtility.FromJson<EarnedWeapon>(PlayerPrefs.GetString("earnedWeapons"));
             earnedWeapons.earnedWeaponsID = loadIt.earnedWeaponsID;
         }
       else 
@@ -73,13 +73,13 @@ public class WeaponsScreen : BaseScreen
     public void SaveEarnedWeaponsData() 
     {
         string saveWeapon = JsonUtility.ToJson(earnedWeapons);
-        PlayerPrefs.SetString(key: "earnedWeapons",value: saveWeapon);
+        PlayerPrefs.SetString("earnedWeapons", saveWeapon);
     }
 
-    public void GenerateWeaponsOnScreen(WeaponDataStorage.WeaponsData WD)
+    public void GenerateWeaponsOnScreen(WeaponDataStorage.WeaponsData wd)
     {
         weaponShopSlider.GenerateWeapon();
-        weaponShopSlider.FillBlocksWithWeapon(wd: WD);
+        weaponShopSlider.FillBlocksWithWeapon(wd);
     }
     public void SetActiveShopElement(WeaponShopElement shopElement) 
     {
@@ -98,7 +98,7 @@ public class WeaponsScreen : BaseScreen
             else 
               unlockButton.interactable = true;
         }
-        if (ScreenManager.Instance.weaponsScreen.earnedWeapons.earnedWeaponsID.IndexOf(item: activeShopElement.weaponID) != -1) 
+        if (ScreenManager.Instance.weaponsScreen.earnedWeapons.earnedWeaponsID.IndexOf(activeShopElement.weaponID) != -1) 
             unlockButton.interactable = false;
 
     }
@@ -131,10 +131,10 @@ public class WeaponsScreen : BaseScreen
 
     public void ShowRewardedAd()
     {
-        if (Advertisement.IsReady(placementId: "rewardedVideo"))
+        if (Advertisement.IsReady("rewardedVideo"))
         {
             var options = new ShowOptions { resultCallback = HandleShowResult };
-            Advertisement.Show(placementId: "rewardedVideo", options: options);
+            Advertisement.Show("rewardedVideo", options);
         }
     }
 
@@ -145,14 +145,14 @@ public class WeaponsScreen : BaseScreen
             case ShowResult.Finished:
                 ScreenManager.Instance.continueScreen.Hide();
                 GamePlayManager.Instance.player.gold += 10;
-                PlayerPrefs.SetInt(key: "gold", value: GameManager.Instance.player.gold);
+                PlayerPrefs.SetInt("gold", GameManager.Instance.player.gold);
                 UpdateUI();
                 break;
             case ShowResult.Skipped:
-                Debug.Log(message: "The ad was skipped before reaching the end.");
+                Debug.Log("The ad was skipped before reaching the end.");
                 break;
             case ShowResult.Failed:
-                Debug.LogError(message: "The ad failed to be shown.");
+                Debug.LogError("The ad failed to be shown.");
                 break;
         }
     }

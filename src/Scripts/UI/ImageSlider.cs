@@ -98,8 +98,8 @@ public class ImageSlider : MonoBehaviour
 
     public void FillBlocksWithWeapon(WeaponDataStorage.WeaponsData wd)
     {
-        FillBlockWithKitchenWeapon(kitchenWeapon:wd.kitcheWeaponData);
-        FillBlockWithFortuneWeapon(fortuneWeapon: wd.fortuneWeaponData);
+        FillBlockWithKitchenWeapon(wd.kitcheWeaponData);
+        FillBlockWithFortuneWeapon(wd.fortuneWeaponData);
     }
 
     public void FillBlockWithKitchenWeapon(List<WeaponDataStorage.WeaponData> kitchenWeapon)
@@ -109,7 +109,7 @@ public class ImageSlider : MonoBehaviour
         weaponTypeBlocks[0].SetWeaponType(kitchenWeapon[0].weaponType);
         for (int i = 0; i < weaponTypeBlocks[0].shopElements.Count; i++)
         {
-            weaponTypeBlocks[0].shopElements[i].SetWeaponDataItem(wd: kitchenWeapon[i]);
+            weaponTypeBlocks[0].shopElements[i].SetWeaponDataItem(kitchenWeapon[i]);
         }
     }
 
@@ -120,7 +120,7 @@ public class ImageSlider : MonoBehaviour
         weaponTypeBlocks[1].SetWeaponType(ninjaWeapons[0].weaponType);
         for (int i = 0; i < weaponTypeBlocks[1].shopElements.Count; i++)
         {
-            weaponTypeBlocks[1].shopElements[i].SetWeaponDataItem(wd: ninjaWeapons[i]);
+            weaponTypeBlocks[1].shopElements[i].SetWeaponDataItem(ninjaWeapons[i]);
         }
     }
 
@@ -131,7 +131,7 @@ public class ImageSlider : MonoBehaviour
         weaponTypeBlocks[2].SetWeaponType(lamberjack[0].weaponType);
         for (int i = 0; i < weaponTypeBlocks[2].shopElements.Count; i++)
         {
-            weaponTypeBlocks[2].shopElements[i].SetWeaponDataItem(wd: lamberjack[i]);
+            weaponTypeBlocks[2].shopElements[i].SetWeaponDataItem(lamberjack[i]);
         }
     }
 
@@ -142,7 +142,7 @@ public class ImageSlider : MonoBehaviour
         weaponTypeBlocks[1].SetWeaponType(fortuneWeapon[0].weaponType);
         for (int i = 0; i < weaponTypeBlocks[1].shopElements.Count; i++)
         {
-            weaponTypeBlocks[1].shopElements[i].SetWeaponDataItem(wd: fortuneWeapon[i]);
+            weaponTypeBlocks[1].shopElements[i].SetWeaponDataItem(fortuneWeapon[i]);
         }
     }
 
