@@ -157,7 +157,6 @@ public partial class GeometryHelper
             }
         }
 
-        ConvexPolygon2D rp = new ConvexPolygon2D(OrderClockwise(intersectionPoints.ToArray()));
-        return rp;
+        return new ConvexPolygon2D(OrderClockwise(intersectionPoints.ToArray()));
     }
 }

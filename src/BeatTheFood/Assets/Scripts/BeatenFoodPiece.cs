@@ -6,7 +6,7 @@ public class BeatenFoodPiece : MonoBehaviour
 {
     public Transform target;
     public float rotationSpeed;
-    private bool woveToCat;
+    private bool moveToCat;
     public Vector2 forceDirection;
     private float speed = 600f;
 
@@ -27,13 +27,13 @@ public class BeatenFoodPiece : MonoBehaviour
     private IEnumerator WaitForJump()
     {
         yield return new WaitForSeconds(0.5f);
-        woveToCat = true;
+        moveToCat = true;
     }
     void Update()
     {
         transform.Rotate(new Vector3(0,0, rotationSpeed));
         
-        if (!woveToCat) return;
+        if (!moveToCat) return;
 
         if(target == null)
         {            
